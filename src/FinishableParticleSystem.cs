@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker type whose behaviour comes entirely from DestroyOnFinished.
+/// </summary>
+public class FinishableParticleSystem : DestroyOnFinished
+{
+}
