@@ -138,9 +138,7 @@ public class FloorGenerator : UpdatableEntity
 				roomData = rooms[i];
 			}
 			bool flag = num > 0 && i < rooms.Count - 1;
-			// Every cell gets a background tile, so background tiles also go into the fault line
-			// list.
-			faultLine.tiles.Add(this.SpawnTile(num, y, this.backgroundTilePrefab));
+			this.SpawnTile(num, y, this.backgroundTilePrefab);
 			if (i <= 0 || num >= roomData.minX || !hasDoor)
 			{
 				if (roomData.minX > num || num > roomData.maxX || !hasRoom)
@@ -252,8 +250,6 @@ public class FloorGenerator : UpdatableEntity
 				int num3 = Mathf.RoundToInt(Mathf.Max(4f, this.game.rand.GetQuadRand(5f, 4f)));
 				for (int j = Mathf.Max(0, num2 - num3); j <= Mathf.Min(num2 + num3, this.floorWidthInTiles - 1); j++)
 				{
-					// Tiles are indexed by column, but FillRow can add two tiles per column, so j
-					// is an index into that list and not always the column.
 					Tile tile = faultLine.tiles[j];
 					if (!(tile == null))
 					{

@@ -1,0 +1,8 @@
+/// <summary>
+/// One layer, chosen in the inspector.
+/// </summary>
+[System.Serializable]
+public class SingleUnityLayer
+{
+	public int layerIndex;
+}
