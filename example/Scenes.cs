@@ -134,7 +134,7 @@ public static class Scenes
 
 	/// A new object under parent, or inactive at the top of the scene when there is none, so that
 	/// its scripts wake only once their fields are set.
-	static T Make<T>(string name, Transform parent) where T : Component
+	public static T Make<T>(string name, Transform parent) where T : Component
 	{
 		GameObject o = new GameObject(name);
 		if (parent != null)
@@ -153,7 +153,7 @@ public static class Scenes
 		return new Texture2D(width, height) { name = name };
 	}
 
-	static CustomTexture Art(Transform parent, string name)
+	public static CustomTexture Art(Transform parent, string name)
 	{
 		CustomTexture art = Make<CustomTexture>(name, parent);
 		art.texture = Blank(name, 16, 16);
