@@ -15,6 +15,7 @@ public class PlayTests : Play
 		Frames(1);
 		Person hero = Hero;
 		float x = hero.GetLoc().x;
+		Assert.Equal(game.GetEntities<Floor>().Min(f => f.GetLoc().x), x, 3);
 		Frames(60, KeyCode.RightArrow);
 		// It moves from the frame after the key is first held, at walkSpeed 3.
 		Assert.Equal(x + 59 * 3f / 60f, hero.GetLoc().x, 3);
