@@ -117,10 +117,15 @@ public class Person : MovableEntity
 		foreach (UpdatableEntity entity in game.GetEntities<UpdatableEntity>())
 		{
 			Activatable activatable = entity as Activatable;
-			if (activatable != null && (activatable.GetLoc() - GetLoc()).magnitude < nearestDistance)
+			if (activatable == null)
+			{
+				continue;
+			}
+			float distance = (activatable.GetLoc() - GetLoc()).magnitude;
+			if (distance < nearestDistance)
 			{
 				nearest = activatable;
-				nearestDistance = (activatable.GetLoc() - GetLoc()).magnitude;
+				nearestDistance = distance;
 			}
 		}
 		if (nearest != null)
