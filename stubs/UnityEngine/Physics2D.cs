@@ -13,11 +13,11 @@ namespace UnityEngine
 		public bool isKinematic;
 	}
 
-	public class Collider2D : Behaviour
+	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger;
 
-		internal virtual Vector2[] Corners() { return new[] { (Vector2)transform.position }; }
+		internal abstract Vector2[] Corners();
 
 		internal void GetBounds(out Vector2 min, out Vector2 max)
 		{
@@ -96,7 +96,7 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			foreach (GameObject o in Host.objects.ToArray())
+			foreach (GameObject o in Host.objects)
 			{
 				Rigidbody2D body = o.GetComponent<Rigidbody2D>();
 				if (body != null && o.activeInHierarchy)
