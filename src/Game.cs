@@ -235,8 +235,8 @@ public class Game : BaseMonoBehaviour
         score *= scoreModifier;
         totalScore += score;
         GUILayer.UpdateScore(totalScore);
-        // Exact equality: a total that jumps past scoreLimit does not trigger game over.
-        if (totalScore == scoreLimit)
+        // Game over on the award that reaches or passes scoreLimit, even one that jumps past it.
+        if (totalScore >= scoreLimit && totalScore - score < scoreLimit)
         {
             OnGameOver();
         }

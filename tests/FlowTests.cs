@@ -115,5 +115,8 @@ public class FlowTests : Play
 		StartGame();
 		game.OnGameOver();
 		Assert.Contains("High score: 50", All<GUILayer>()[0].gameOver.text);
+		// An award that steps past the limit ends the game too.
+		game.ModifyCongaScore(Vector2.zero, 51);
+		Assert.Contains("High score: 51", All<GUILayer>()[0].gameOver.text);
 	}
 }
