@@ -52,8 +52,8 @@ using UnityEngine;
 
 		public void setRandomOtherTexture() {
 			int randomIndex = getRandomPick();
-			// With a single texture the loop exits at once and the same index is set again.
-			while(randomIndex == currentTextureIndex && textures.Length > 1) {
+			// When no other texture has weight the loop exits at once and the same index is set again.
+			while(randomIndex == currentTextureIndex && totalWeight - textures[currentTextureIndex].weight > 0) {
 				randomIndex = getRandomPick();
 			}
 			setTexture(randomIndex);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -33,7 +34,7 @@ public class HelperTests : Play
 		Load("empty");
 		CustomTexture art = Scenes.Art(null, "art");
 		CustomWeightedRandomTexture random = art.gameObject.AddComponent<CustomWeightedRandomTexture>();
-		random.textures = new[] { 1f, 3f, 0f }.Select(w => new CustomWeightedRandomTexture.WeightedTexture { texture = new Texture2D(1, 1), weight = w }).ToArray();
+		random.textures = Weighted(1f, 3f, 0f);
 		art.gameObject.SetActive(true);
 		Assert.Same(random.textures[random.getCurrentTextureIndex()].texture, art.texture);
 		int[] picks = new int[3];
@@ -44,6 +45,19 @@ public class HelperTests : Play
 		}
 		Assert.InRange(picks[0], 60, 140);
 		Assert.Equal(0, picks[2]);
+
+		// When only the current texture has weight, another pick keeps it instead of looping.
+		CustomTexture only = Scenes.Art(null, "only");
+		CustomWeightedRandomTexture kept = only.gameObject.AddComponent<CustomWeightedRandomTexture>();
+		kept.textures = Weighted(0f, 2f);
+		only.gameObject.SetActive(true);
+		Assert.True(Task.Run(kept.setRandomOtherTexture).Wait(2000));
+		Assert.Equal(1, kept.getCurrentTextureIndex());
+	}
+
+	static CustomWeightedRandomTexture.WeightedTexture[] Weighted(params float[] weights)
+	{
+		return weights.Select(w => new CustomWeightedRandomTexture.WeightedTexture { texture = new Texture2D(1, 1), weight = w }).ToArray();
 	}
 
 	[Fact]
