@@ -24,7 +24,7 @@ public class CustomAnimationManagerRecolorer : BaseMonoBehaviour {
       Color32 col32 = rand.Pick(recolorings[i].validColors);
       Color col = col32;
       // Alpha comes from the original colour, so only RGB is replaced.
-      col.a = recolorings[i].originalColor.a;
+      col.a = recolorings[i].originalColor.a / 255f;
       newColors.Add(col);
     }
     for (int i = 0; i < colors.Length; ++i) {

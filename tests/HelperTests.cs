@@ -65,8 +65,9 @@ public class HelperTests : Play
 	{
 		Load("empty");
 		Color32 red = new Color32(250, 10, 0, 255), white = new Color32(255, 255, 255, 255), blue = new Color32(0, 0, 255, 255);
+		Color32 faint = new Color32(0, 255, 0, 128);
 		Texture2D strip = new Texture2D(8, 4);
-		strip.SetPixels32(Enumerable.Range(0, 32).Select(i => i % 2 == 0 ? red : white).ToArray());
+		strip.SetPixels32(Enumerable.Range(0, 32).Select(i => i == 31 ? faint : i % 2 == 0 ? red : white).ToArray());
 		Transform explosion = Object.Instantiate(GamePrefab.explosionPrefab);
 		CustomTextureAnimation animation = explosion.GetComponent<CustomTextureAnimation>();
 		animation.data.texture = strip;
@@ -74,11 +75,14 @@ public class HelperTests : Play
 		explosion.gameObject.AddComponent<CustomAnimationManagerRecolorer>().recolorings = new List<RecolorData>
 		{
 			new RecolorData { originalColor = new Color32(255, 0, 0, 255), validColors = new List<Color32> { blue } },
+			new RecolorData { originalColor = faint, validColors = new List<Color32> { blue } },
 		};
 		Frames(1);
 		Color32[] pixels = ((Texture2D)animation.texture).GetPixels32();
 		Assert.Equal(blue, pixels[0]);
 		Assert.Equal(white, pixels[1]);
+		// A half-transparent colour keeps its alpha.
+		Assert.Equal(new Color32(0, 0, 255, 128), pixels[31]);
 		Assert.Equal(red, strip.GetPixels32()[0]);
 		Assert.Equal(.5f, animation.getRenderMesh().uv[1].x);
 		Frames(6);
