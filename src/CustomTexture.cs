@@ -56,7 +56,6 @@ using System.Collections.Generic;
 			if(customizedMaterial != null) {
 				MaterialManager.destroyMaterial(customizedMaterial);
 			}
-			nCustomTextures--;
 		}
 
 		public void OnValidate() {
