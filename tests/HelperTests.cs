@@ -29,7 +29,7 @@ public class HelperTests : Play
 	}
 
 	[Fact]
-	public void WeightedRandomTexturePicksByWeight()
+	public async Task WeightedRandomTexturePicksByWeight()
 	{
 		Load("empty");
 		CustomTexture art = Scenes.Art(null, "art");
@@ -51,7 +51,8 @@ public class HelperTests : Play
 		CustomWeightedRandomTexture kept = only.gameObject.AddComponent<CustomWeightedRandomTexture>();
 		kept.textures = Weighted(0f, 2f);
 		only.gameObject.SetActive(true);
-		Assert.True(Task.Run(kept.setRandomOtherTexture).Wait(2000));
+		Task pick = Task.Run(kept.setRandomOtherTexture);
+		Assert.Same(pick, await Task.WhenAny(pick, Task.Delay(2000)));
 		Assert.Equal(1, kept.getCurrentTextureIndex());
 	}
 
