@@ -73,31 +73,31 @@ public class EarthquakeManager : UpdatableEntity
 	{
 		// One random value sets strength, duration, angle and force together, so a stronger quake
 		// also lasts longer and tilts further.
-		float num = Mathf.Abs(game.rand.GetQuadRand(0f, 1f));
-		float num2 = Mathf.Lerp(this.minQuakeStrength, this.maxQuakeStrength, num);
-		float num3 = Mathf.Lerp(this.minQuakeDuration, this.maxQuakeDuration, num);
+		float intensity = Mathf.Abs(game.rand.GetQuadRand(0f, 1f));
+		float strength = Mathf.Lerp(this.minQuakeStrength, this.maxQuakeStrength, intensity);
+		float duration = Mathf.Lerp(this.minQuakeDuration, this.maxQuakeDuration, intensity);
 		this.quakeStrengthInterpolator = new ValueInterpolator(0f, false, true);
 		// The shake ramps up over 30% of the duration and fades over the remaining 70%.
-		this.quakeStrengthInterpolator.addTarget(num2, num3 * 0.3f, iTween.EaseType.easeOutQuad);
-		this.quakeStrengthInterpolator.addTarget(0f, num3 * 0.7f, iTween.EaseType.easeInOutQuad);
+		this.quakeStrengthInterpolator.addTarget(strength, duration * 0.3f, iTween.EaseType.easeOutQuad);
+		this.quakeStrengthInterpolator.addTarget(0f, duration * 0.7f, iTween.EaseType.easeInOutQuad);
 		// The tilt flips side 60% of the time, so consecutive quakes tend to alternate direction.
 		if (game.rand.Roll(0.6f))
 		{
 			this.angleSign = -this.angleSign;
 		}
-		float num4 = (float)this.angleSign * Mathf.Lerp(this.minAngle, this.maxAngle, num);
+		float targetAngle = this.angleSign * Mathf.Lerp(this.minAngle, this.maxAngle, intensity);
 		// The tilt starts from the current angle, so a quake that begins mid-tilt continues
 		// smoothly; its two legs cover only 80% of the duration.
 		this.rotateInterpolator = new ValueInterpolator(this.angle, false, true);
-		this.rotateInterpolator.addTarget(num4, num3 * 0.4f, iTween.EaseType.easeOutQuad);
-		this.rotateInterpolator.addTarget(0f, num3 * 0.4f, iTween.EaseType.easeInOutQuad);
+		this.rotateInterpolator.addTarget(targetAngle, duration * 0.4f, iTween.EaseType.easeOutQuad);
+		this.rotateInterpolator.addTarget(0f, duration * 0.4f, iTween.EaseType.easeInOutQuad);
 		// The push is opposite to the tilt sign; it ramps up, holds for 40% of the duration, then
 		// eases back to zero.
-		float num5 = -(float)this.angleSign * Mathf.Lerp(this.minForce, this.maxForce, num);
+		float force = -this.angleSign * Mathf.Lerp(this.minForce, this.maxForce, intensity);
 		this.forceInterpolator = new ValueInterpolator(0f, false, true);
-		this.forceInterpolator.addTarget(num5, num3 * 0.3f, iTween.EaseType.easeOutQuad);
-		this.forceInterpolator.addTarget(num5, num3 * 0.4f, iTween.EaseType.easeOutQuad);
-		this.forceInterpolator.addTarget(0f, num3 * 0.3f, iTween.EaseType.easeInOutQuad);
+		this.forceInterpolator.addTarget(force, duration * 0.3f, iTween.EaseType.easeOutQuad);
+		this.forceInterpolator.addTarget(force, duration * 0.4f, iTween.EaseType.easeOutQuad);
+		this.forceInterpolator.addTarget(0f, duration * 0.3f, iTween.EaseType.easeInOutQuad);
 		this.timeUntilQuake = this.GetQuakeTime();
 		if (this.OnQuake != null)
 		{
