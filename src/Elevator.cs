@@ -20,7 +20,7 @@ public class Elevator : Room
 	{
 		if (this.moving)
 		{
-			this.body.velocity = new Vector2(0f, (float)this.moveDir * this.GetElevatorSpeed());
+			this.body.velocity = new Vector2(0f, this.moveDir * this.GetElevatorSpeed());
 			float floorY = this.GetFloorY(this.targetFloor);
 			// Arrival counts once the elevator has passed the target height; it is then snapped
 			// onto that height.
@@ -47,8 +47,8 @@ public class Elevator : Room
 
 	public void OnTriggerEnter2D(Collider2D collider)
 	{
-		Person entity = base.GetEntity<Person>(collider);
-		if (entity != null)
+		Person person = base.GetEntity<Person>(collider);
+		if (person != null)
 		{
 			// Counts trigger enters, so a Person with several colliders is counted more than once.
 			this.nPersonsInElevator++;
@@ -57,8 +57,8 @@ public class Elevator : Room
 
 	public void OnTriggerExit2D(Collider2D collider)
 	{
-		Person entity = base.GetEntity<Person>(collider);
-		if (entity != null)
+		Person person = base.GetEntity<Person>(collider);
+		if (person != null)
 		{
 			this.nPersonsInElevator--;
 			if (this.nPersonsInElevator == 0)
@@ -100,19 +100,18 @@ public class Elevator : Room
 		}
 		// Progress between floors from 0 to 1. The first and last 20% ease between 10% and full
 		// speed; for example a max speed of 5 gives 0.5 at the ends.
-		float num = Mathf.InverseLerp(this.GetFloorY(this.currentFloor), this.GetFloorY(this.targetFloor), this.GetLoc().y);
-		float num2 = 0.2f;
-		float num3 = 0.1f;
-		float num4 = this.maxElevatorSpeed;
-		if (num < num2)
+		float progress = Mathf.InverseLerp(this.GetFloorY(this.currentFloor), this.GetFloorY(this.targetFloor), this.GetLoc().y);
+		float easeFraction = 0.2f;
+		float minSpeedFraction = 0.1f;
+		if (progress < easeFraction)
 		{
-			return Mathf.Lerp(num4 * num3, num4, Mathf.InverseLerp(0f, num2, num));
+			return Mathf.Lerp(this.maxElevatorSpeed * minSpeedFraction, this.maxElevatorSpeed, Mathf.InverseLerp(0f, easeFraction, progress));
 		}
-		if (num > 1f - num2)
+		if (progress > 1f - easeFraction)
 		{
-			return Mathf.Lerp(num4, num4 * num3, Mathf.InverseLerp(1f - num2, 1f, num));
+			return Mathf.Lerp(this.maxElevatorSpeed, this.maxElevatorSpeed * minSpeedFraction, Mathf.InverseLerp(1f - easeFraction, 1f, progress));
 		}
-		return num4;
+		return this.maxElevatorSpeed;
 	}
 
 	public Transform[] floorPositions;
