@@ -15,17 +15,17 @@ public class Floor : UpdatableEntity
 		this.canBreak = canBreak;
 		Vector2 loc = (from + to) * 0.5f;
 		base.SetLoc(loc);
-		Vector2 vector = to - from;
-		float num = Mathf.Atan2(vector.y, vector.x);
+		Vector2 direction = to - from;
+		float angle = Mathf.Atan2(direction.y, direction.x);
 		base.transform.rotation = Quaternion.identity;
 		// Converts radians to degrees so the slab lines up with the from-to direction.
-		base.transform.Rotate(Vector3.forward, num * 57.29578f);
-		base.transform.localScale = new Vector3(vector.magnitude, this.height);
+		base.transform.Rotate(Vector3.forward, angle * Mathf.Rad2Deg);
+		base.transform.localScale = new Vector3(direction.magnitude, this.height);
 		// Moves the slab down by half its height so its top surface lies on the from-to line.
 		base.SetLoc(base.GetLoc() - new Vector2(0f, this.height * 0.5f));
 		// Subscribing adds a reference to this floor, so DestroyEntity must unsubscribe to avoid
 		// callbacks on destroyed floors.
-		this.game.earthquakeManager.OnQuake += new EarthquakeManager.EarthquakeCallback(this.OnQuake);
+		this.game.earthquakeManager.OnQuake += this.OnQuake;
 	}
 
 	public override void DestroyEntity()
@@ -33,7 +33,7 @@ public class Floor : UpdatableEntity
 		base.DestroyEntity();
 		// Removing a fresh delegate works because delegate equality compares the target and the
 		// method.
-		this.game.earthquakeManager.OnQuake -= new EarthquakeManager.EarthquakeCallback(this.OnQuake);
+		this.game.earthquakeManager.OnQuake -= this.OnQuake;
 	}
 
 	public void GenerateExitDoor()
@@ -44,41 +44,39 @@ public class Floor : UpdatableEntity
 
 	private Vector2 GetCenter()
 	{
-		Vector2 to = this.to;
-		Vector2 from = this.from;
-		return (from + to) * 0.5f;
+		return (this.from + this.to) * 0.5f;
 	}
 
 	public void GenerateNormalContent(bool allowFurniture)
 	{
-		bool flag = this.game.rand.Roll(0.4f);
+		bool spawnFurniture = this.game.rand.Roll(0.4f);
 		// Sloped segments, with more than 0.1 height change, never get furniture.
 		if (Mathf.Abs(this.to.y - this.from.y) > 0.1f)
 		{
-			flag = false;
+			spawnFurniture = false;
 		}
 		if (!allowFurniture)
 		{
-			flag = false;
+			spawnFurniture = false;
 		}
-		if (flag)
+		if (spawnFurniture)
 		{
 			// Piece count rises with difficulty; later rolls override earlier ones, so a rare roll
 			// can jump straight to 5 to 7.
-			int num = 1;
+			int nPieces = 1;
 			if (this.game.rand.Roll(0.5f * this.game.difficultyMultiplier))
 			{
-				num = 2;
+				nPieces = 2;
 			}
 			if (this.game.rand.Roll(0.1f * this.game.difficultyMultiplier))
 			{
-				num = this.game.rand.GetInt(3, 4);
+				nPieces = this.game.rand.GetInt(3, 4);
 			}
 			if (this.game.rand.Roll(0.02f * this.game.difficultyMultiplier))
 			{
-				num = this.game.rand.GetInt(5, 7);
+				nPieces = this.game.rand.GetInt(5, 7);
 			}
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < nPieces; i++)
 			{
 				Entity prefab = this.game.rand.PickWeighted(this.furniturePrefabs);
 				float xOffset = 0f;
@@ -90,7 +88,7 @@ public class Floor : UpdatableEntity
 				}
 				// Each extra piece starts half a unit higher so stacked pieces do not overlap when
 				// spawned.
-				this.SpawnEntity(prefab, xOffset, (float)i * 0.5f);
+				this.SpawnEntity(prefab, xOffset, i * 0.5f);
 			}
 		}
 		else
@@ -111,11 +109,11 @@ public class Floor : UpdatableEntity
 		if (mainPerson != null)
 		{
 			Vector2 loc = mainPerson.GetLoc();
-			bool flag = loc.y < -0.1f;
+			bool personBelow = loc.y < -0.1f;
 			// Matches only the segment running from height 0 down to -2.2; it breaks once the main
 			// person is below -0.1 and left of its end.
-			bool flag2 = Mathf.Abs(this.from.y) < 0.1f && Mathf.Abs(this.to.y - -2.2f) < 0.1f;
-			if (flag && flag2 && loc.x < this.to.x)
+			bool isDropSegment = Mathf.Abs(this.from.y) < 0.1f && Mathf.Abs(this.to.y - -2.2f) < 0.1f;
+			if (personBelow && isDropSegment && loc.x < this.to.x)
 			{
 				this.Break();
 			}
@@ -161,7 +159,7 @@ public class Floor : UpdatableEntity
 		for (int j = 0; j < 20; j++)
 		{
 			BodyPart bodyPart = base.InstantiateEntity<BodyPart>(this.partPrefab);
-			// Debris goes down 60% of the time and up otherwise.
+			// Debris goes up 60% of the time and down otherwise.
 			bodyPart.Init(Vector2.Lerp(this.from, this.to, this.game.rand.Value), (!this.game.rand.Roll(0.6f)) ? Vector3.down : Vector3.up);
 		}
 	}
