@@ -35,15 +35,15 @@ public class FloorGenerator : UpdatableEntity
 	{
 		bottomY -= this.bottomMargin;
 		// Floors keep coming until generation reaches bottomMargin below the requested bottom.
-		while ((float)(this.lastYInTiles * this.tileSize) >= bottomY)
+		while (this.lastYInTiles * this.tileSize >= bottomY)
 		{
 			Debug.Log("Generate a floor at " + bottomY);
 			this.GenerateNewFloor();
 		}
-		int num = Mathf.CeilToInt(topY / this.tileSize);
+		int topYInTiles = Mathf.CeilToInt(topY / this.tileSize);
 		// Fault lines above the view top are dropped. The list runs from top to bottom, so only
 		// the front entries need checking.
-		while (this.faultLinesInTiles.Count > 0 && this.faultLinesInTiles[0].y > num)
+		while (this.faultLinesInTiles.Count > 0 && this.faultLinesInTiles[0].y > topYInTiles)
 		{
 			this.faultLinesInTiles.RemoveAt(0);
 		}
@@ -51,12 +51,12 @@ public class FloorGenerator : UpdatableEntity
 
 	private void GenerateNewFloor()
 	{
-		int num = this.game.rand.Range(this.minFloorHeightInTiles, this.maxFloorHeightInTiles);
+		int roomHeight = this.game.rand.Range(this.minFloorHeightInTiles, this.maxFloorHeightInTiles);
 		int maxY = this.lastYInTiles;
-		// A floor spans num+2 rows: the room rows plus one floor row at minY. This matches the
-		// step in lastYInTiles below.
-		int minY = this.lastYInTiles - num - 1;
-		List<FloorGenerator.RoomData> rooms = new List<FloorGenerator.RoomData>();
+		// A floor spans roomHeight+2 rows: the room rows plus one floor row at minY. This matches
+		// the step in lastYInTiles below.
+		int minY = this.lastYInTiles - roomHeight - 1;
+		List<RoomData> rooms = new List<RoomData>();
 		int i = 1;
 		while (i < this.floorWidthInTiles)
 		{
@@ -74,40 +74,40 @@ public class FloorGenerator : UpdatableEntity
 		}
 		for (int j = maxY; j >= minY; j--)
 		{
-			bool flag = j > minY;
-			bool hasDoor = flag && j < minY + this.doorHeightInTiles;
+			bool hasRoom = j > minY;
+			bool hasDoor = hasRoom && j < minY + this.doorHeightInTiles;
 			// Rows inside the room height are hollow; only the bottom rows up to doorHeightInTiles
 			// get doorways, and minY is the solid floor row.
-			i = this.FillRow(rooms, j, flag, hasDoor, j == minY);
+			i = this.FillRow(rooms, j, hasRoom, hasDoor, j == minY);
 		}
-		foreach (FloorGenerator.RoomData room in rooms)
+		foreach (RoomData room in rooms)
 		{
 			this.FillRoom(room);
 		}
-		this.lastYInTiles -= num + 2;
+		this.lastYInTiles -= roomHeight + 2;
 	}
 
-	private void CenterRooms(List<FloorGenerator.RoomData> rooms, int x)
+	private void CenterRooms(List<RoomData> rooms, int x)
 	{
-		int num = this.floorWidthInTiles - 1 - x;
-		if (num == 0)
+		int spareWidth = this.floorWidthInTiles - 1 - x;
+		if (spareWidth == 0)
 		{
 			return;
 		}
 		// Shifts all rooms by the same random amount within the spare width, so their spacing
 		// stays the same.
-		int num2 = this.game.rand.Range(0, num);
+		int shift = this.game.rand.Range(0, spareWidth);
 		for (int i = 0; i < rooms.Count; i++)
 		{
-			FloorGenerator.RoomData roomData = rooms[i];
-			roomData.minX += num2;
-			roomData.maxX += num2;
+			RoomData roomData = rooms[i];
+			roomData.minX += shift;
+			roomData.maxX += shift;
 		}
 	}
 
-	private int AddRoom(List<FloorGenerator.RoomData> rooms, int x, int minY, int maxY)
+	private int AddRoom(List<RoomData> rooms, int x, int minY, int maxY)
 	{
-		FloorGenerator.RoomData roomData = new FloorGenerator.RoomData();
+		RoomData roomData = new RoomData();
 		roomData.minX = x;
 		// The upper bound keeps at least one tile between the room and the right edge.
 		roomData.maxX = x + this.game.rand.Range(this.minRoomWidthInTiles, Mathf.Min(this.maxRoomWidthInTiles, this.floorWidthInTiles - x - 1));
@@ -118,82 +118,81 @@ public class FloorGenerator : UpdatableEntity
 		return x;
 	}
 
-	private int FillRow(List<FloorGenerator.RoomData> rooms, int y, bool hasRoom, bool hasDoor, bool spawnFaultLine)
+	private int FillRow(List<RoomData> rooms, int y, bool hasRoom, bool hasDoor, bool spawnFaultLine)
 	{
 		if (spawnFaultLine)
 		{
 			Debug.Log("Spawn line at " + y);
 		}
-		FloorGenerator.FaultLine faultLine = new FloorGenerator.FaultLine();
+		FaultLine faultLine = new FaultLine();
 		faultLine.y = y;
-		int num = 0;
+		int x = 0;
 		int i = 0;
 		// Needs at least one room, otherwise indexing fails.
-		FloorGenerator.RoomData roomData = rooms[i];
-		while (num < this.floorWidthInTiles)
+		RoomData roomData = rooms[i];
+		while (x < this.floorWidthInTiles)
 		{
-			while (i < rooms.Count - 1 && num >= roomData.maxX)
+			while (i < rooms.Count - 1 && x >= roomData.maxX)
 			{
 				i++;
 				roomData = rooms[i];
 			}
-			bool flag = num > 0 && i < rooms.Count - 1;
-			this.SpawnTile(num, y, this.backgroundTilePrefab);
-			if (i <= 0 || num >= roomData.minX || !hasDoor)
+			this.SpawnTile(x, y, this.backgroundTilePrefab);
+			if (i <= 0 || x >= roomData.minX || !hasDoor)
 			{
-				if (roomData.minX > num || num > roomData.maxX || !hasRoom)
+				if (roomData.minX > x || x > roomData.maxX || !hasRoom)
 				{
 					// The outer columns are always indestructible walls.
-					if (num == 0 || num == this.floorWidthInTiles - 1)
+					if (x == 0 || x == this.floorWidthInTiles - 1)
 					{
-						faultLine.tiles.Add(this.SpawnTile(num, y, this.indestructibleTilePrefab));
+						faultLine.tiles.Add(this.SpawnTile(x, y, this.indestructibleTilePrefab));
 					}
 					else
 					{
-						faultLine.tiles.Add(this.SpawnTile(num, y, this.destructibleTilePrefab));
+						faultLine.tiles.Add(this.SpawnTile(x, y, this.destructibleTilePrefab));
 					}
 				}
 			}
-			num++;
+			x++;
 		}
 		if (spawnFaultLine)
 		{
 			this.faultLinesInTiles.Add(faultLine);
 		}
-		return num;
+		return x;
 	}
 
 	private Tile SpawnTile(int tileX, int tileY, Tile tilePrefab)
 	{
-		Tile entity = base.InstantiateEntity<Tile>(tilePrefab);
-		entity.SetLoc(new Vector2((float)tileX * this.tileSize, (float)tileY * this.tileSize));
-		entity.transform.localScale = new Vector3(this.tileSize, this.tileSize, 1f);
-		return entity;
+		Tile tile = base.InstantiateEntity<Tile>(tilePrefab);
+		tile.SetLoc(new Vector2(tileX * this.tileSize, tileY * this.tileSize));
+		tile.transform.localScale = new Vector3(this.tileSize, this.tileSize, 1f);
+		return tile;
 	}
 
-	private void FillRoom(FloorGenerator.RoomData room)
+	private void FillRoom(RoomData room)
 	{
 		// Caps persons per room at 2 or 3; furniture fills the rest from left to right until
 		// nothing fits.
-		int num = this.game.rand.Range(2, 3);
-		int num2 = 0;
-		float num3 = 0.5f;
-		float y = (float)room.minY * this.tileSize;
-		float num4 = (float)room.minX * this.tileSize + num3;
-		float num5 = (float)room.maxX * this.tileSize - num3;
-		float num6 = num4;
-		List<FloorGenerator.SpawnCandidate> spawnCandidates = this.GetSpawnCandidates(num2 < num, num5 - num6);
-		while (num6 < num5 && spawnCandidates.Count > 0)
+		int maxPersons = this.game.rand.Range(2, 3);
+		int nPersons = 0;
+		float margin = 0.5f;
+		float y = room.minY * this.tileSize;
+		float minX = room.minX * this.tileSize + margin;
+		float maxX = room.maxX * this.tileSize - margin;
+		float x = minX;
+		List<SpawnCandidate> spawnCandidates = this.GetSpawnCandidates(nPersons < maxPersons, maxX - x);
+		while (x < maxX && spawnCandidates.Count > 0)
 		{
-			FloorGenerator.SpawnCandidate spawnCandidate = this.game.rand.Pick(spawnCandidates);
+			SpawnCandidate spawnCandidate = this.game.rand.Pick(spawnCandidates);
 			Entity prefab = spawnCandidate.prefab;
-			this.SpawnEntity(prefab, spawnCandidate.width, num6, y);
+			this.SpawnEntity(prefab, spawnCandidate.width, x, y);
 			if (prefab is Person)
 			{
-				num2++;
+				nPersons++;
 			}
-			num6 += spawnCandidate.width;
-			spawnCandidates = this.GetSpawnCandidates(num2 < num, num5 - num6);
+			x += spawnCandidate.width;
+			spawnCandidates = this.GetSpawnCandidates(nPersons < maxPersons, maxX - x);
 		}
 	}
 
@@ -203,55 +202,54 @@ public class FloorGenerator : UpdatableEntity
 		entity.SetLoc(new Vector2(x + width * 0.5f, y));
 	}
 
-	private List<FloorGenerator.SpawnCandidate> GetSpawnCandidates(bool allowPersons, float maxWidth)
+	private List<SpawnCandidate> GetSpawnCandidates(bool allowPersons, float maxWidth)
 	{
-		List<FloorGenerator.SpawnCandidate> list = new List<FloorGenerator.SpawnCandidate>();
-		float num = 0f;
+		List<SpawnCandidate> candidates = new List<SpawnCandidate>();
+		float totalChance = 0f;
 		for (int i = 0; i < this.furniturePrefabs.Count; i++)
 		{
 			Furniture furniture = this.furniturePrefabs[i];
 			if (furniture.width <= maxWidth)
 			{
-				num += furniture.spawnChance;
-				FloorGenerator.SpawnCandidate spawnCandidate = new FloorGenerator.SpawnCandidate();
+				totalChance += furniture.spawnChance;
+				SpawnCandidate spawnCandidate = new SpawnCandidate();
 				spawnCandidate.prefab = furniture;
 				spawnCandidate.chance = furniture.spawnChance;
 				spawnCandidate.width = furniture.width;
-				list.Add(spawnCandidate);
+				candidates.Add(spawnCandidate);
 			}
 		}
 		if (allowPersons)
 		{
 			// The person weight is 40% of the total furniture weight; for furniture weights
 			// summing to 5 the person gets 2.
-			float num2 = num * 0.4f;
-			FloorGenerator.SpawnCandidate spawnCandidate2 = new FloorGenerator.SpawnCandidate();
-			spawnCandidate2.prefab = this.personPrefab;
-			spawnCandidate2.chance = num2;
-			spawnCandidate2.width = 0.5f;
-			list.Add(spawnCandidate2);
+			SpawnCandidate personCandidate = new SpawnCandidate();
+			personCandidate.prefab = this.personPrefab;
+			personCandidate.chance = totalChance * 0.4f;
+			personCandidate.width = 0.5f;
+			candidates.Add(personCandidate);
 		}
-		return list;
+		return candidates;
 	}
 
 	public void CauseFaults()
 	{
 		Debug.Log("CAUSE FAULTS");
-		foreach (FloorGenerator.FaultLine faultLine in this.faultLinesInTiles)
+		foreach (FaultLine faultLine in this.faultLinesInTiles)
 		{
 			int y = faultLine.y;
 			Debug.Log("Cause fault at " + y + "!");
 			// Each fault line gets 3 to 5 breaks, each reaching at least 4 tiles on each side of a
 			// random column.
-			int num = this.game.rand.Range(3, 5);
-			for (int i = 0; i < num; i++)
+			int nBreaks = this.game.rand.Range(3, 5);
+			for (int i = 0; i < nBreaks; i++)
 			{
-				int num2 = this.game.rand.Range(0, this.floorWidthInTiles);
-				int num3 = Mathf.RoundToInt(Mathf.Max(4f, this.game.rand.GetQuadRand(5f, 4f)));
-				for (int j = Mathf.Max(0, num2 - num3); j <= Mathf.Min(num2 + num3, this.floorWidthInTiles - 1); j++)
+				int column = this.game.rand.Range(0, this.floorWidthInTiles);
+				int reach = Mathf.RoundToInt(Mathf.Max(4f, this.game.rand.GetQuadRand(5f, 4f)));
+				for (int j = Mathf.Max(0, column - reach); j <= Mathf.Min(column + reach, this.floorWidthInTiles - 1); j++)
 				{
 					Tile tile = faultLine.tiles[j];
-					if (!(tile == null))
+					if (tile != null)
 					{
 						if (tile is BreakableTile)
 						{
@@ -303,7 +301,7 @@ public class FloorGenerator : UpdatableEntity
 
 	private bool firstFloor = true;
 
-	private List<FloorGenerator.FaultLine> faultLinesInTiles = new List<FloorGenerator.FaultLine>();
+	private List<FaultLine> faultLinesInTiles = new List<FaultLine>();
 
 	private class RoomData
 	{
