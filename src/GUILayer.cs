@@ -24,14 +24,14 @@ public class GUILayer : UpdatableEntity
 	public void SetGameOver(int totalScore)
 	{
 		this.gameOver.gameObject.SetActive(true);
-		int num = PlayerPrefs.GetInt("High Score", 0);
-		if (totalScore > num)
+		int highScore = PlayerPrefs.GetInt("High Score", 0);
+		if (totalScore > highScore)
 		{
-			num = totalScore;
+			highScore = totalScore;
 			// The stored high score only changes when the new total beats it.
-			PlayerPrefs.SetInt("High Score", num);
+			PlayerPrefs.SetInt("High Score", highScore);
 		}
-		this.gameOver.SetText("Game Over!\n<size=%50>High score: " + num + "</size>");
+		this.gameOver.SetText("Game Over!\n<size=%50>High score: " + highScore + "</size>");
 		this.isGameOver = true;
 	}
 

@@ -9,10 +9,10 @@ public class GUIScore : UpdatableEntity
 {
 	public void Init(Vector2 loc, string text, Color textColor)
 	{
-		Vector2 vector = loc + new Vector2(this.game.rand.Range(-0.25f, 0.25f), this.game.rand.Range(0.5f, 0.08f));
+		Vector2 labelLoc = loc + new Vector2(this.game.rand.Range(-0.25f, 0.25f), this.game.rand.Range(0.5f, 0.08f));
 		// The random z near -1 puts labels in front and varies their order so overlapping labels
 		// do not flicker.
-		base.transform.position = new Vector3(vector.x, vector.y, this.game.rand.Range(-1.1f, -1f));
+		base.transform.position = new Vector3(labelLoc.x, labelLoc.y, this.game.rand.Range(-1.1f, -1f));
 		this.label.text = text;
 		this.label.color = textColor;
 		this.scaleInterpolator = new ValueInterpolator(0f, false, true);
@@ -27,8 +27,8 @@ public class GUIScore : UpdatableEntity
 
 	public override void UpdateEntity(float dt)
 	{
-		float num = this.scaleInterpolator.update(dt);
-		this.scaleContainer.localScale = new Vector3(num, num, 0.75f);
+		float scale = this.scaleInterpolator.update(dt);
+		this.scaleContainer.localScale = new Vector3(scale, scale, 0.75f);
 		// Rises one unit per second for as long as the label lives.
 		base.SetLoc(base.GetLoc() + new Vector2(0f, dt * 1f));
 		if (this.scaleInterpolator.isFinished())
