@@ -16,7 +16,7 @@ using UnityEngine;
 		}
 
 		public AutoCachedObject getObject() {
-			return AutoCachedObject.InstantiateCached<AutoCachedObject>(prefab) as AutoCachedObject;
+			return AutoCachedObject.InstantiateCached<AutoCachedObject>(prefab);
 		}
 
 		public void release(AutoCachedObject obj) {

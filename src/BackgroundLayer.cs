@@ -23,7 +23,7 @@ public class BackgroundLayer : UpdatableEntity {
   }
 
   private void SpawnBackground() {
-    Background background = (Background)Object.Instantiate(backgroundPrefab);
+    Background background = Object.Instantiate(backgroundPrefab);
     float backgroundWidth = background.width;
     float backgroundHeight = background.height;
     float expectedHeight = height;

@@ -61,11 +61,11 @@ public class CameraController : UpdatableEntity {
   }
 
   public Vector2 GetBottomLeft() {
-    return (Vector2)camera.ViewportToWorldPoint(new Vector2(0f, 0f));
+    return camera.ViewportToWorldPoint(new Vector2(0f, 0f));
   }
 
   public Vector2 GetTopRight() {
-    return (Vector2)camera.ViewportToWorldPoint(new Vector2(1f, 1f));
+    return camera.ViewportToWorldPoint(new Vector2(1f, 1f));
   }
 
   public void SetShakeOffset(Vector2 offset) {

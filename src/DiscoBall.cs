@@ -23,7 +23,7 @@ public class DiscoBall : Furniture {
     // Clones the first cone until there are ten, at the same parent and local position. At least
     // one cone must be assigned, and extra cones are kept.
     while (cones.Count < NUM_CONES) {
-      CustomTexture cone = (CustomTexture)GameObject.Instantiate(cones[0]);
+      CustomTexture cone = GameObject.Instantiate(cones[0]);
       cone.transform.parent = cones[0].transform.parent;
       cone.transform.localPosition = cones[0].transform.localPosition;
       cones.Add(cone);
