@@ -47,7 +47,7 @@ public class Ghost : UpdatableEntity
         // exists.
         if (InputManager.Devices.Count >= 2)
         {
-            device = InputManager.Devices[1];
+            device = InputManager.Devices[ControllerData.ghostDevice];
         }
 
         float delta = .1f;

@@ -24,14 +24,14 @@ public class Menu : BaseMonoBehaviour
 
     public void Update()
     {
-        if ((InputManager.Devices.Count >= 1 && InputManager.Devices[0].Action1.WasPressed) || Input.GetKeyDown(KeyCode.Space))
+        if ((InputManager.Devices.Count >= 1 && InputManager.Devices[ControllerData.personDevice].Action1.WasPressed) || Input.GetKeyDown(KeyCode.Space))
         {
             heroReadyContainer.gameObject.SetActive(true);
             heroUnreadyContainer.gameObject.SetActive(false);
             // Once set, ready cannot be undone. The game loads the frame both are set.
             heroReady = true;
         }
-        if ((InputManager.Devices.Count >= 2 && InputManager.Devices[1].Action1.WasPressed) || Input.GetMouseButtonDown(0))
+        if ((InputManager.Devices.Count >= 2 && InputManager.Devices[ControllerData.ghostDevice].Action1.WasPressed) || Input.GetMouseButtonDown(0))
         {
             ghostReadyContainer.gameObject.SetActive(true);
             ghostUnreadyContainer.gameObject.SetActive(false);
