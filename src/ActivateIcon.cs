@@ -34,10 +34,10 @@ public class ActivateIcon : BaseMonoBehaviour {
     float xDist = Mathf.Abs(personLoc.x - mineLoc.x);
     float yDist = Mathf.Abs(personLoc.y - mineLoc.y);
 
-    const float EPSILON = 2f;
+    const float MAX_Y_DISTANCE = 2f;
     // Horizontal reach is set by threshold, but the vertical gap must stay under 2 units, so a
     // person far above or below never shows the icon.
-    if (xDist < threshold && yDist < EPSILON && enabled) {
+    if (xDist < threshold && yDist < MAX_Y_DISTANCE && enabled) {
       Activate();
     } else {
       Deactivate();
